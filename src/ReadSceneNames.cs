@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+
+public static class ReadSceneNames {
+  /// <summary>
+  /// This always returns a new, empty list.
+  /// </summary>
+  public static List<string> ReadNames() {
+    List<string> names = new List<string>();
+    return names;
+  }
+}
