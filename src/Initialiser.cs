@@ -15,6 +15,7 @@ public class Initialiser : MonoBehaviour {
     }
 
     GameSettings.UpdateSettings();
+    GameSave.Load();
     AudioController.InitStreams(gameObject);
     Languages.Init();
 

@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using System.Collections;
 using DG.Tweening;
-using ShaderTransitions;
+using static ShaderTransitions;
 
 /// <summary>
 /// Runs three lesson steps in a fixed chain, MoveUp then MoveDown then Jump. Each step freezes the

@@ -2,7 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using ShaderTransitions;
+using static ShaderTransitions;
 
 /// <summary>
 /// Game screen manager kept as a single instance in uim.
