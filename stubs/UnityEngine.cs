@@ -200,7 +200,6 @@ namespace UnityEngine {
     public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
     public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0f); }
     public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
-    public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "({0:F2}, {1:F2})", x, y); }
   }
 
   public struct Vector3 {
@@ -218,7 +217,6 @@ namespace UnityEngine {
     public Vector3 eulerAngles;
     public static Quaternion identity { get { return new Quaternion(); } }
     public static Quaternion Euler(float x, float y, float z) { return new Quaternion { eulerAngles = new Vector3(x, y, z) }; }
-    public override string ToString() { return eulerAngles.ToString(); }
   }
 
   public struct Color {
@@ -226,7 +224,6 @@ namespace UnityEngine {
     public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
     public static Color clear { get { return new Color(0f, 0f, 0f, 0f); } }
     public static Color white { get { return new Color(1f, 1f, 1f, 1f); } }
-    public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a); }
   }
 
   public static class Time {
@@ -420,7 +417,7 @@ namespace UnityEngine {
     /// <summary>Every line the engine and the stand-ins logged.</summary>
     public static readonly List<string> log = new List<string>();
 
-    public static float FrameSeconds { get { return 1f / 60f; } }
+    const float frameSeconds = 1f / 60f;
 
     /// <summary>The key is down during the next frame only.</summary>
     public static void PressKey(KeyCode key) { keysNext.Add(key); }
@@ -429,8 +426,8 @@ namespace UnityEngine {
       frameCount++;
       keysDown = keysNext;
       keysNext = new HashSet<KeyCode>();
-      Time.unscaledDeltaTime = FrameSeconds;
-      Time.deltaTime = FrameSeconds * Time.timeScale;
+      Time.unscaledDeltaTime = frameSeconds;
+      Time.deltaTime = frameSeconds * Time.timeScale;
       Time.unscaledTime += Time.unscaledDeltaTime;
       Time.time += Time.deltaTime;
 
