@@ -1,6 +1,7 @@
 // Stand-in for Spine's SkeletonAnimation, the skeletal animation plug-in: it keeps each track's
 // animation and queue, the time scale, the skin and each slot's attachment; nothing is drawn.
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 public class SkeletonAnimation : MonoBehaviour {
@@ -21,6 +22,10 @@ public class SkeletonAnimation : MonoBehaviour {
       if (!queued.ContainsKey(trackIndex)) queued[trackIndex] = new List<string>();
       queued[trackIndex].Add(animationName);
     }
+
+    public override string ToString() {
+      return string.Join("; ", current.Select(t => t.Key + ": " + string.Join(" then ", new[] { t.Value }.Concat(queued[t.Key]))));
+    }
   }
 
   public class Skeleton {
@@ -29,5 +34,9 @@ public class SkeletonAnimation : MonoBehaviour {
 
     public void SetSkin(string skinName) { skin = skinName; }
     public void SetAttachment(string slotName, string attachmentName) { attachments[slotName] = attachmentName; }
+
+    public override string ToString() {
+      return "skin " + skin + ", " + string.Join(", ", attachments.Select(a => a.Key + " " + a.Value));
+    }
   }
 }

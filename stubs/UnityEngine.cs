@@ -326,6 +326,7 @@ namespace UnityEngine {
     public int value;
     public static implicit operator int(LayerMask mask) { return mask.value; }
     public static implicit operator LayerMask(int value) { return new LayerMask { value = value }; }
+    public override string ToString() { return value.ToString(CultureInfo.InvariantCulture); }
   }
 
   public struct RaycastHit2D {
