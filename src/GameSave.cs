@@ -20,8 +20,12 @@ public class GameSave {
       bf.Binder = new SaveBinder();
       FileStream file = File.Open(Application.persistentDataPath + "/Save.dat", FileMode.Open);
 
-      Initialiser.instance.gameSave = (GameSave)bf.Deserialize(file);
-      file.Close();
+      try {
+        Initialiser.instance.gameSave = (GameSave)bf.Deserialize(file);
+      }
+      finally {
+        file.Close();
+      }
 
       // Saves written before the price refresh hold old prices. Current defaults are copied over
       // them once, purchase flags are kept, and the result is written back.

@@ -227,7 +227,7 @@ public class PlayerBehaviour : MonoBehaviour
             if (currentLine != Line.Back)
             {
                 // Probe one unit straight up for anything on collidingLayers; a hit cancels the
-                // lane change and leaves isChangingLine true until the next call.
+                // lane change and clears isChangingLine.
                 RaycastHit2D hit = Physics2D.Linecast((transform.position + new Vector3(0, 0.0f, 0)), (transform.position + new Vector3(0, 1.0f, 0)), (int)collidingLayers);
                 if (!hit)
                 {
@@ -271,6 +271,10 @@ public class PlayerBehaviour : MonoBehaviour
                     // The ground jumps straight to the new lane while the body tweens, so landing
                     // after a jump resolves on the current lane.
                     ground.transform.position = newPos;
+                }
+                else
+                {
+                    isChangingLine = false;
                 }
             }
             else
@@ -326,6 +330,10 @@ public class PlayerBehaviour : MonoBehaviour
                     shadow.transform.DOMoveY(newPos.y, 0.2f);
                     shadow.transform.DOScale(shadow.transform.localScale + new Vector3(0.1f, 0.1f, 0.1f), 0.2f);
                     ground.transform.position = newPos;
+                }
+                else
+                {
+                    isChangingLine = false;
                 }
             }
             else

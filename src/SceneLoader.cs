@@ -51,6 +51,7 @@ public class SceneLoader : MonoBehaviour {
   #region Haze 01
   public bool splash_transition = true;
   private bool in_transition = false;
+  private TransitionMethod active_method;
   /// <summary>
   /// Empty by default, so SplashSequence goes straight to the push or first scene.
   /// </summary>
@@ -141,7 +142,7 @@ public class SceneLoader : MonoBehaviour {
   void onScreenObscured() {
     AudioController.ReleaseStreams();
 
-    if( transition_method == TransitionMethod.Tween ) {
+    if( active_method == TransitionMethod.Tween ) {
       ShowBigBanner();
     }
   }
@@ -189,6 +190,7 @@ public class SceneLoader : MonoBehaviour {
       if( method == TransitionMethod.Default ) {
         method = transition_method;
       }
+      active_method = method;
 
       GoogleAnalytics.Instance.LogScreen(target_scene.ToString());
 
@@ -199,6 +201,7 @@ public class SceneLoader : MonoBehaviour {
       int scene_to_load = (int)target_scene;
 
       switch( method ) {
+        case TransitionMethod.Default:
         case TransitionMethod.Shader: {
           ShaderTransitions.StartTransition( scene_to_load, transition_duration, effect );
           break;

@@ -82,6 +82,7 @@ public class StoreManager : MonoBehaviour
             RefreshDressesPanel();
             RefreshHatsPanel();
             RefreshHorsesPanel();
+            RefreshDragonsPanel();
         }
     }
     public void BuyHatButton(int hatId)
@@ -98,6 +99,7 @@ public class StoreManager : MonoBehaviour
             RefreshDressesPanel();
             RefreshHatsPanel();
             RefreshHorsesPanel();
+            RefreshDragonsPanel();
         }
     }
     public void BuyHorseButton(int horseId)
@@ -114,6 +116,7 @@ public class StoreManager : MonoBehaviour
             RefreshDressesPanel();
             RefreshHatsPanel();
             RefreshHorsesPanel();
+            RefreshDragonsPanel();
         }
     }
 
@@ -189,6 +192,7 @@ public class StoreManager : MonoBehaviour
         RefreshDressesPanel();
         RefreshHatsPanel();
         RefreshHorsesPanel();
+        RefreshDragonsPanel();
     }
     void RefreshDressesPanel()
     {

@@ -88,6 +88,8 @@ public class Tutorial : MonoBehaviour
                     if (!moveUpComplete)
                     {
                         moveUpComplete = true;
+                        // The up step is over, so a down swipe before the down step is ignored.
+                        tutorialStarted = false;
                     }
                     PlayerBehaviour.pb.MoveUp();
                 }

@@ -61,6 +61,10 @@ public class LevelTests {
     Assert.Equal(0f, Lane(), 3);
     play.Do("swipe Down", "wait 0.3");
     Assert.Equal(-1f, Lane(), 3);
+
+    // A blocked button press has no swipe end to free the next one.
+    play.Do("click GameCanvas MoveUpButton", "wait 0.3", "click GameCanvas MoveUpButton", "wait 0.3", "click GameCanvas MoveDownButton", "wait 0.3");
+    Assert.Equal(-1f, Lane(), 3);
   }
 
   [Fact]

@@ -24,6 +24,7 @@ public sealed class Play {
     Application.persistentDataPath = dataPath;
     GameSettings.lastPlayedLevel = 0;
     GameSettings.lastScene = SceneLoader.Scenes.MainMenu;
+    GameSettings.useHorses = true;
     AdmobManager.Instance = new AdmobManager();
     BillingManager.Instance = new BillingManager();
     Host.Launch(news);

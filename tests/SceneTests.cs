@@ -6,8 +6,12 @@ public class SceneTests {
   [InlineData(SceneLoader.TransitionMethod.None)]
   [InlineData(SceneLoader.TransitionMethod.Tween)]
   [InlineData(SceneLoader.TransitionMethod.Shader)]
+  [InlineData(SceneLoader.TransitionMethod.Default)]
   public void EachTransitionMethodReachesItsTarget(SceneLoader.TransitionMethod method) {
-    Play play = new Play().Do("wait 4", "click Loader SwitchToScene Store " + method, "wait 1.5");
+    // A loader left at its default method, so Default stays Default unless the request names one.
+    Play play = new Play().Do("wait 4");
+    SceneLoader.Instance.transition_method = SceneLoader.TransitionMethod.Default;
+    play.Do("click Loader SwitchToScene Store " + method, "wait 1.5");
     Assert.Equal(SceneLoader.Scenes.Store, Play.Scene);
 
     // The transition has ended, so the next request is taken.

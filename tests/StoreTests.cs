@@ -58,6 +58,19 @@ public class StoreTests {
     Assert.True(Play.Active("DressesPanel") && !Play.Active("HatsPanel") && !Play.Active("ScrollLeft"));
   }
 
+  [Fact]
+  public void WithDragonsTheThirdPageShowsTheSavedDragons() {
+    Play play = new Play().Do("wait 4");
+    GameSettings.useHorses = false;
+    Initialiser.instance.gameSave.store.dragons[1].isBought = true;
+    play.ToScene(SceneLoader.Scenes.Store).Do("click StoreCanvas ScrollRightButton", "click StoreCanvas ScrollRightButton");
+
+    Assert.True(Play.Active("DragonsPanel") && !Play.Active("HorsesPanel"));
+    Assert.True(Shown("Dragon0", 4) && !Shown("Dragon0", 2));
+    Assert.True(Shown("Dragon1", 3) && !Shown("Dragon1", 2));
+    Assert.Equal("250", Play.Find("Dragon2").transform.GetChild(2).GetChild(0).GetComponent<Text>().text);
+  }
+
   [Theory]
   [InlineData(SceneLoader.Scenes.MainMenu, false, SceneLoader.Scenes.MainMenu)]
   [InlineData(SceneLoader.Scenes.Level, true, SceneLoader.Scenes.Level)]
