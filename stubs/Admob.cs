@@ -6,22 +6,15 @@ public class AdmobManager {
   public static AdmobManager Instance = new AdmobManager();
 
   public bool isAdvertsDisabled;
-  public bool isBannerShown;
   public int interstitialsShown;
 
   public void Init(bool isTesting, bool isChildDirected) { Debug.Log("Admob Init"); }
 
   public void LoadBanner(bool isInterstitial) { Debug.Log("Admob LoadBanner"); }
 
-  public void ShowBanner() {
-    isBannerShown = !isAdvertsDisabled;
-    Debug.Log("Admob ShowBanner");
-  }
+  public void ShowBanner() { Debug.Log("Admob ShowBanner"); }
 
-  public void HideBanner() {
-    isBannerShown = false;
-    Debug.Log("Admob HideBanner");
-  }
+  public void HideBanner() { Debug.Log("Admob HideBanner"); }
 
   /// <summary>True when an interstitial was shown.</summary>
   public bool ShowInterstitial() {
@@ -33,7 +26,6 @@ public class AdmobManager {
 
   public void DisableAllAds() {
     isAdvertsDisabled = true;
-    isBannerShown = false;
     Debug.Log("Admob DisableAllAds");
   }
 }

@@ -230,7 +230,6 @@ namespace UnityEngine {
     public static float timeScale = 1f;
     public static float time { get; internal set; }
     public static float deltaTime { get; internal set; }
-    public static float unscaledTime { get; internal set; }
     public static float unscaledDeltaTime { get; internal set; }
     public static float fixedDeltaTime { get { return 0.02f; } }
   }
@@ -374,19 +373,16 @@ namespace UnityEngine {
     public AudioClip clip;
     public float volume = 1f;
     public bool loop;
-    public bool isPlaying { get; private set; }
 
     public void Play() {
-      isPlaying = true;
       Debug.Log("Audio plays " + clip.name + (loop ? " in a loop" : "") + " at volume " + volume.ToString(CultureInfo.InvariantCulture));
     }
 
     public void PlayOneShot(AudioClip sound) {
-      isPlaying = true;
       Debug.Log("Audio plays " + sound.name + " at volume " + volume.ToString(CultureInfo.InvariantCulture));
     }
 
-    public void Stop() { isPlaying = false; }
+    public void Stop() { }
   }
 
   public static class Resources {
@@ -429,7 +425,6 @@ namespace UnityEngine {
       keysNext = new HashSet<KeyCode>();
       Time.unscaledDeltaTime = frameSeconds;
       Time.deltaTime = frameSeconds * Time.timeScale;
-      Time.unscaledTime += Time.unscaledDeltaTime;
       Time.time += Time.deltaTime;
 
       if (sceneToLoad >= 0) LoadScene();
@@ -525,7 +520,7 @@ namespace UnityEngine {
       keysNext.Clear();
       activeScene = sceneToLoad = -1;
       Time.timeScale = 1f;
-      Time.time = Time.deltaTime = Time.unscaledTime = Time.unscaledDeltaTime = 0f;
+      Time.time = Time.deltaTime = Time.unscaledDeltaTime = 0f;
       PlayerPrefs.values = null;
       SceneManager.ClearSceneLoaded();
       log.Clear();
