@@ -32,7 +32,7 @@ public class GameManager : MonoBehaviour
     /// <summary>
     /// Hides one life icon; the last one stops the runner and ends the game.
     /// </summary>
-    public void ReduseLives()
+    public void ReduceLives()
     {
         lives--;
         UIManager.uim.livesPanel.transform.GetChild(lives).gameObject.SetActive(false);

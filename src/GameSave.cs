@@ -47,7 +47,7 @@ public class GameSave {
         for (int i = 0; i < 4; ++i) 
           oldItems[i].price = newItems[i].price;
 
-        GameSettings.SetPrisesIsRefresed(true);
+        GameSettings.SetPricesIsRefreshed(true);
 
         Save();
       }
@@ -56,7 +56,7 @@ public class GameSave {
       // No file yet: the fresh defaults already carry current prices, so no refresh is ever
       // needed.
       Initialiser.instance.gameSave = new GameSave();
-      GameSettings.SetPrisesIsRefresed(true);
+      GameSettings.SetPricesIsRefreshed(true);
     }
   }
 

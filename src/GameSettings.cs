@@ -22,7 +22,7 @@ public static class GameSettings {
     PlayerPrefs.SetInt("finishedTutorial", 1);
   }
 
-  public static void SetPrisesIsRefresed(bool value) {
+  public static void SetPricesIsRefreshed(bool value) {
     pricesIsRefreshed = value;
     PlayerPrefs.SetInt("pricesIsRefreshed", value ? 1 : 0);
   }

@@ -4,7 +4,7 @@ using System;
 public class LikeButton : MonoBehaviour {
   private string ios_app_alias = String.Empty, wp_app_alias = String.Empty;
 
-  private string android_makret_app_url = "market://details?id=";
+  private string android_market_app_url = "market://details?id=";
   private string ios_market_app_url = "itms-apps://itunes.apple.com/app/";
   private string wp_market_app_url = "ms-windows-store:navigate?appid=";
 
@@ -16,7 +16,7 @@ public class LikeButton : MonoBehaviour {
   public string GetAppMarketURL(){
     string url = String.Empty;
     switch (GetPlatform()) {
-      case 0: url = android_makret_app_url + Application.bundleIdentifier; break;
+      case 0: url = android_market_app_url + Application.bundleIdentifier; break;
       case 1: url = ios_market_app_url + ios_app_alias; break;
       case 2: url = wp_market_app_url + wp_app_alias; break;
     }

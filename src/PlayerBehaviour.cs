@@ -169,7 +169,7 @@ public class PlayerBehaviour : MonoBehaviour
                 animationController.state.AddAnimation(0, "Run", true, 0);
                 // Int Random.Range excludes the max, so this picks auch1 to auch5.
                 AudioController.PlaySound("auch" + Random.Range(1, 6));
-                GameManager.gm.ReduseLives();
+                GameManager.gm.ReduceLives();
                 Vibration.Vibrate(400);
 
                 coll.gameObject.GetComponent<Animator>().SetTrigger("playFade");

@@ -241,7 +241,7 @@ public class SceneLoader : MonoBehaviour {
     if ( fade_image != null ) {
       // The coroutine runs on this persistent object, so it survives the scene it starts loading.
       TweenCallback StartLayout = () => {SceneManager.LoadScene(scene_to_load); 
-        StartCoroutine(WaitForTransitionCOmplete(scene_to_load, transition_duration, fade_image));};
+        StartCoroutine(WaitForTransitionComplete(scene_to_load, transition_duration, fade_image));};
 
       // Audio is released and the interstitial shown while the screen is covered, then the load
       // starts.
@@ -251,7 +251,7 @@ public class SceneLoader : MonoBehaviour {
     }
   }
 
-  IEnumerator WaitForTransitionCOmplete(int level, float transition_duration, Image fade_image) {
+  IEnumerator WaitForTransitionComplete(int level, float transition_duration, Image fade_image) {
     // LoadScene takes effect on a later frame, so the fade back waits until the target scene is
     // active.
     while (SceneManager.GetActiveScene().buildIndex != level) {
