@@ -73,7 +73,7 @@ public class PlayerBehaviour : MonoBehaviour
         currentLine = Line.Middle;
         ground.transform.position = middleLinePosition - new Vector3(5, 0, 0);
         transform.parent.position = middleLinePosition - new Vector3(5, 0, 0);
-        transform.GetChild(0).transform.position = new Vector3(transform.position.x, transform.position.y, 2);
+        transform.GetChild(0).position = new Vector3(transform.position.x, transform.position.y, 2);
         isGrounded = true;
         isChangingLine = false;
 
@@ -228,7 +228,7 @@ public class PlayerBehaviour : MonoBehaviour
             {
                 // Probe one unit straight up for anything on collidingLayers; a hit cancels the
                 // lane change and clears isChangingLine.
-                RaycastHit2D hit = Physics2D.Linecast((transform.position + new Vector3(0, 0.0f, 0)), (transform.position + new Vector3(0, 1.0f, 0)), (int)collidingLayers);
+                RaycastHit2D hit = Physics2D.Linecast(transform.position, transform.position + new Vector3(0, 1.0f, 0), collidingLayers);
                 if (!hit)
                 {
                     // After an obstacle hit the speed is 0, so changing lane replays Start before
@@ -248,14 +248,14 @@ public class PlayerBehaviour : MonoBehaviour
                         // The child's z follows the lane (0 front, 2 middle, 4 back) so the runner
                         // sorts in front of or behind the lane's objects; the shadow gets the same
                         // z.
-                        transform.GetChild(0).transform.position = new Vector3(transform.position.x, transform.position.y, 2);
+                        transform.GetChild(0).position = new Vector3(transform.position.x, transform.position.y, 2);
                         shadow.transform.position = new Vector3(shadow.transform.position.x, shadow.transform.position.y, 2);
                     }
                     else
                     {
                         newPos = backLinePosition;
                         currentLine = Line.Back;
-                        transform.GetChild(0).transform.position = new Vector3(transform.position.x, transform.position.y, 4);
+                        transform.GetChild(0).position = new Vector3(transform.position.x, transform.position.y, 4);
                         shadow.transform.position = new Vector3(shadow.transform.position.x, shadow.transform.position.y, 4);
                     }
 
@@ -297,7 +297,7 @@ public class PlayerBehaviour : MonoBehaviour
                 // Probe one unit straight down; unlike MoveUp, isChangingLine is not set here, so
                 // a coin taken during this tween only counts if it is in the new lane or a flag is
                 // still left over.
-                RaycastHit2D hit = Physics2D.Linecast((transform.position + new Vector3(0, 0.0f, 0)), (transform.position + new Vector3(0, -1.0f, 0)), (int)collidingLayers);
+                RaycastHit2D hit = Physics2D.Linecast(transform.position, transform.position + new Vector3(0, -1.0f, 0), collidingLayers);
 
                 if (!hit)
                 {
@@ -313,14 +313,14 @@ public class PlayerBehaviour : MonoBehaviour
                     {
                         newPos = middleLinePosition;
                         currentLine = Line.Middle;
-                        transform.GetChild(0).transform.position = new Vector3(transform.position.x, transform.position.y, 2);
+                        transform.GetChild(0).position = new Vector3(transform.position.x, transform.position.y, 2);
                         shadow.transform.position = new Vector3(shadow.transform.position.x, shadow.transform.position.y, 2);
                     }
                     else
                     {
                         newPos = frontLinePosition;
                         currentLine = Line.Front;
-                        transform.GetChild(0).transform.position = new Vector3(transform.position.x, transform.position.y, 0);
+                        transform.GetChild(0).position = new Vector3(transform.position.x, transform.position.y, 0);
                         shadow.transform.position = new Vector3(shadow.transform.position.x, shadow.transform.position.y, 0);
                     }
 

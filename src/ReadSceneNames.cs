@@ -5,7 +5,6 @@ public static class ReadSceneNames {
   /// This always returns a new, empty list.
   /// </summary>
   public static List<string> ReadNames() {
-    List<string> names = new List<string>();
-    return names;
+    return new List<string>();
   }
 }

@@ -225,7 +225,7 @@ public class SceneLoader : MonoBehaviour {
   /// </summary>
   public static void SceneTransition( bool open, TweenCallback callback, Image fade_image, float fadeTime ) {
     if ( open ) {
-      Tweener t = fade_image.DOFade(0.0f, fadeTime).OnComplete(()=>{
+      fade_image.DOFade(0.0f, fadeTime).OnComplete(()=>{
         fade_image.gameObject.SetActive(false);
         if( callback != null ) callback();
       });
@@ -258,9 +258,7 @@ public class SceneLoader : MonoBehaviour {
       yield return null;
     }
 
-    TweenCallback FadeOnNextLayout = CompleteTransition;
-
-    SceneTransition( true, FadeOnNextLayout, fade_image, transition_duration );
+    SceneTransition( true, CompleteTransition, fade_image, transition_duration );
   }
   #endregion
 
