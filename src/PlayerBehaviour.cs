@@ -228,7 +228,7 @@ public class PlayerBehaviour : MonoBehaviour
             {
                 // Probe one unit straight up for anything on collidingLayers; a hit cancels the
                 // lane change and clears isChangingLine.
-                RaycastHit2D hit = Physics2D.Linecast(transform.position, transform.position + new Vector3(0, 1.0f, 0), collidingLayers);
+                RaycastHit2D hit = Physics2D.Linecast(transform.position, transform.position + Vector3.up, collidingLayers);
                 if (!hit)
                 {
                     // After an obstacle hit the speed is 0, so changing lane replays Start before
@@ -297,7 +297,7 @@ public class PlayerBehaviour : MonoBehaviour
                 // Probe one unit straight down; unlike MoveUp, isChangingLine is not set here, so
                 // a coin taken during this tween only counts if it is in the new lane or a flag is
                 // still left over.
-                RaycastHit2D hit = Physics2D.Linecast(transform.position, transform.position + new Vector3(0, -1.0f, 0), collidingLayers);
+                RaycastHit2D hit = Physics2D.Linecast(transform.position, transform.position + Vector3.down, collidingLayers);
 
                 if (!hit)
                 {

@@ -33,7 +33,7 @@ public class Tutorial : MonoBehaviour
 
         // Puts the left of the Farm map at the screen's left edge, since pixel (0,0) is the
         // bottom-left corner, and keeps its y and z.
-        mapObject.transform.position = new Vector3(cam.ScreenToWorldPoint(new Vector3(0f, 0f, 0f)).x, mapObject.transform.position.y, mapObject.transform.position.z);
+        mapObject.transform.position = new Vector3(cam.ScreenToWorldPoint(Vector3.zero).x, mapObject.transform.position.y, mapObject.transform.position.z);
 
         GameObject.Find("GameCanvas").transform.GetChild(0).GetChild(4).gameObject.SetActive(false);
         GameObject.Find("GameCanvas").transform.GetChild(0).GetChild(5).gameObject.SetActive(false);
