@@ -31,7 +31,7 @@ public class ManagerGoogle : MonoBehaviour {
     AdmobManager.Instance.Init(false, false);
   }
 
-  #region banner
+  #region facebook
 
   public void InitFacebook(){
   }

@@ -48,7 +48,7 @@ public class SceneLoader : MonoBehaviour {
   #endregion
 
   #region vars
-  #region Haze 01
+  #region transition
   public bool splash_transition = true;
   private bool in_transition = false;
   private TransitionMethod active_method;
