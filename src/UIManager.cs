@@ -114,14 +114,14 @@ public class UIManager : MonoBehaviour
     /// </summary>
     IEnumerator LevelCompleteAnimation(int oldCoinsNumber, int coinsToAdd)
     {
-        Text coinsText = levelCompletePanel.transform.GetChild(0).GetChild(3).GetComponent<Text>();
-        coinsText.text = "Coins: " + oldCoinsNumber;
+        Text levelCompleteCoinsText = levelCompletePanel.transform.GetChild(0).GetChild(3).GetComponent<Text>();
+        levelCompleteCoinsText.text = "Coins: " + oldCoinsNumber;
 
         // The total counts up one coin every 0.05 s, so 40 coins take 2 s. A zero or negative
         // coinsToAdd leaves the old total on screen.
         for (int count = 1; count <= coinsToAdd; count++)
         {
-            coinsText.text = "Coins: " + (oldCoinsNumber + count);
+            levelCompleteCoinsText.text = "Coins: " + (oldCoinsNumber + count);
             yield return new WaitForSeconds(0.05f);
         }
     }
